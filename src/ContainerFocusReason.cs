@@ -1,0 +1,4 @@
+public enum ContainerFocusReason {
+	FocusMovedUpStack,
+	FocusMovedDownStack
+}
