@@ -77,10 +77,10 @@ public class Panel_Customisation : UIContainer
 
     [Header("General")]
 
-    public int[] cachedIndex = new int[2];
-    public int[] selectedIndex = new int[2];
-    public float[] moveAcceleration = new float[2];
-    public float[] moveMomentum = new float[2];
+    public int[] cachedIndex = new int[3];
+    public int[] selectedIndex = new int[3];
+    public float[] moveAcceleration = new float[3];
+    public float[] moveMomentum = new float[3];
 
     float[] clampX = new float[3];
     float[] startX = new float[3];

@@ -347,7 +347,7 @@ public class Panel_PreGame : UIContainer {
 	}
 
 	private void OnPurchaseComplete(IAPResults result, IAPItem item) {
-		if (result == IAPResults.Success) {
+		if (result == IAPResults.SUCCESS) {
 			Debug.LogWarning("Successfully bought " + item);
 			switch (item) {
 				case (IAPItem.RemoveAds):

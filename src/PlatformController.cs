@@ -113,8 +113,12 @@ public class PlatformController : MonoBehaviour
 
         CalculateBottomOfScreen();
 
-        if (isDead)
+        if (isDead) {
+			restartTimer -= Time.deltaTime;
+			if (restartTimer <= 0)
+				ResetGame();
 			return;
+		}
 
 		if (_character._rigidBody.position.y < currentHeight - 8
 		    || _character._rigidBody.position.y < -7)
@@ -337,7 +341,7 @@ public class PlatformController : MonoBehaviour
 			else if( Character.PrimaryPlayer._state == CharState.Jumping )
 				GM.inst.SetShareText(ShareHitType.Air);
         }
-		else if( Character.PrimaryPlayer._state == CharState.Idle )
+		else if( Character.PrimaryPlayer._state == CharState.Standing )
 		{
 			float diffY = c.transform.position.y - p.y;
 			if( diffY < 0 )

@@ -39,7 +39,8 @@ public enum ThemeTypes {
   MNF3,
   MNF4,
   MNF5,
-  MNF6
+  MNF6,
+  Random
 }
 
 [System.Serializable]

@@ -1,0 +1,5 @@
+public class FriendScore {
+	public string name;
+	public int score;
+	public bool own;
+}

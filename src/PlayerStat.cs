@@ -1,0 +1,5 @@
+public enum PlayerStat {
+	TOTAL_RUNS,
+	COINS,
+	SMALL_PLATS
+}

@@ -1,0 +1,5 @@
+public enum RecordMode {
+	Manual,
+	Auto,
+	Broadcast
+}

@@ -1,0 +1,8 @@
+public enum ShareHitType {
+	Wow,
+	Spectaular,
+	Air,
+	Body,
+	Head,
+	Unknown
+}
