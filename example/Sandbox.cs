@@ -28,7 +28,8 @@ public static class Sandbox {
 		var sm = Add<SM>(scene, "SM");
 		sm.sfxSource = sm.gameObject.AddComponent<AudioSource>();
 		sm.clips = Enum.GetValues(typeof(SFXType)).Cast<SFXType>().Select(t => new AudioClip(t.ToString())).ToArray();
-		Fill(Add<MusicM>(scene, "MusicM"));
+		var music = Fill(Add<MusicM>(scene, "MusicM"));
+		for (int i = 0; i < music.layers.Length; i++) music.layers[i].clip = new AudioClip("MusicLayer" + i);
 		Add<AchievementManager>(scene, "AchievementManager");
 		Add<Purchaser>(scene, "Purchaser");
 		Add<AdManager>(scene, "AdManager");
@@ -147,7 +148,7 @@ public static class Sandbox {
 		score.markerPrefab = MakeMarker(prefabs, "Marker");
 		score.markerPlayer = MakeMarker(score.transform, "MarkerPlayer");
 		Fill(score);
-		Put(score._canvas, score._score, score._coins, score.dblJumpMessage);
+		Put(score._canvas, score._score, score._coins);
 		Hide(score.dblJumpMessage);
 		var runCoins = score._coins.gameObject.AddComponent<UICurrentCoinDisplay>();
 		runCoins.coinLabel = score._coins;

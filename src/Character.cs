@@ -116,7 +116,7 @@ public class Character : MonoBehaviour {
 			Destroy(trail.gameObject);
 
 		var save = GM.inst.currentSaveData;
-		PlayerTrail prefab = save.shuffleTrail && save.ownedPTrails.Count > 1
+		PlayerTrail prefab = save.shuffleTrail
 			? TM.inst.GetTrail_Random()
 			: TM.inst.GetTrail_Customise(save.CurrentPlayerTrail);
 

@@ -43,6 +43,7 @@ public class GM : MonoBehaviour {
 			currentSaveData = new SaveData();
 		}
 		isLoaded = true;
+		NotifyCoinsModified();
 
 		TM.inst.CleanPlayerSkins();
 		TM.inst.SetRandomTheme();

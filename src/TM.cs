@@ -159,7 +159,7 @@ public class TM : MonoBehaviour {
         previous = current;
 
       int index = UnityEngine.Random.Range(0, GM.inst.currentSaveData.ownedThemes.Count);
-      while ((int)lastThemeChosen == (int)GM.inst.currentSaveData.ownedThemes[index]) {
+      while (GM.inst.currentSaveData.ownedThemes.Count > 1 && (int)lastThemeChosen == (int)GM.inst.currentSaveData.ownedThemes[index]) {
         index--;
 
         if (index < 0)
@@ -234,7 +234,7 @@ public class TM : MonoBehaviour {
   TrailType lastTrailChosen;
   public PlayerTrail GetTrail_Random() {
     int index = UnityEngine.Random.Range(0, GM.inst.currentSaveData.ownedPTrails.Count);
-    while ((int)lastTrailChosen == (int)GM.inst.currentSaveData.ownedPTrails[index]) {
+    while (GM.inst.currentSaveData.ownedPTrails.Count > 1 && (int)lastTrailChosen == (int)GM.inst.currentSaveData.ownedPTrails[index]) {
       index--;
 
       if (index < 0)
@@ -249,7 +249,7 @@ public class TM : MonoBehaviour {
 
   public Character GetRandomPlayer(PlayerSkin ignoreType) {
     int index = UnityEngine.Random.Range(0, GM.inst.currentSaveData.ownedPSkins.Count);
-    while (GM.inst.currentSaveData.ownedPSkins[index] == (int)ignoreType) {
+    while (GM.inst.currentSaveData.ownedPSkins.Count > 1 && GM.inst.currentSaveData.ownedPSkins[index] == (int)ignoreType) {
       if (index > 0)
         index--;
       else
@@ -257,7 +257,7 @@ public class TM : MonoBehaviour {
     }
 
     var q = players.Find((Character p) => (int)p.skinType == GM.inst.currentSaveData.ownedPSkins[index]);
-    while (q == null || q.skinType == ignoreType) {
+    while (GM.inst.currentSaveData.ownedPSkins.Count > 1 && (q == null || q.skinType == ignoreType)) {
       if (index > 0)
         index--;
       else

@@ -12,21 +12,35 @@ public static class Game {
 
 	public static SaveData Save { get { return GM.inst.currentSaveData; } }
 
-	public static void Boot(int seed = 1, string folder = null) {
+	// before: arranges the stand-ins' services before the scene loads.
+	public static void Boot(int seed = 1, string folder = null, Action before = null) {
 		Folder = folder ?? Directory.CreateTempSubdirectory("digby").FullName;
 		Environment.SetEnvironmentVariable("DIGBY_DATA_PATH", Folder);
 		GooglePlayGames.PlayGamesPlatform.Instance = new GooglePlayGames.PlayGamesPlatform();
 		Billing.BillingStore.AnswerPaid(false);
 		AudioSource.played.Clear();
 		Debug.history.Clear();
+		before?.Invoke();
 		UnityEngine.Random.InitState(seed);
 		Sandbox.Load();
 		Run("wait 3");
 	}
 
+	// A player whose save the arrange step has changed, started again from that save.
+	public static void BootWith(Action<SaveData> arrange, int seed = 1) {
+		Boot(seed);
+		arrange(Save);
+		GM.inst.SaveGame();
+		Boot(seed, Folder);
+	}
+
+	public static string SaveFile { get { return File.ReadAllText(Path.Combine(Folder, "save.json")); } }
+
 	// Runs the commands; returns what the last one printed.
 	public static string Run(params string[] commands) {
-		return commands.Select(Host.Run).LastOrDefault();
+		string printed = null;
+		foreach (string command in commands) printed = Host.Run(command);
+		return printed;
 	}
 
 	public static bool Logged(string text) { return Debug.history.Any(l => l.Contains(text)); }

@@ -1,10 +1,18 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
 // One short test a job of shared/JOBS.md, driven as the host drives the game.
 public class JobTests {
+	const string Begin = "click Panel_PreGame.OnClick_Begin";
+	// Seed 11: the double jump at the start takes the first coin and lands on the first platform.
+	static readonly string[] CoinAndLanding = { Begin, "wait 1.3", "tap", "wait 0.6", "tap", "wait 1.7" };
+
 	[Fact]
-	public void BootsANewPlayerToTheTutorialPromptAndALaterOneToTheMenu() {
+	public void Job01_BootsANewPlayerToTheTutorialPromptAndALaterOneToTheMenu() {
 		Game.Boot();
 		string screen = Game.Run("show");
 		Assert.Contains("focused: Panel_PreGame", screen);
@@ -12,12 +20,241 @@ public class JobTests {
 		Assert.DoesNotContain("[canvasMenu]", screen);
 		Assert.Equal(new Vector3(0, -5.5f, 0), Character.PrimaryPlayer._rigidBody.position);
 
-		Game.Save.NumRuns = 1;
-		Game.Save.scoreContainer.LogStat(7);
-		GM.inst.SaveGame();
-		Game.Boot(folder: Game.Folder);
+		Game.BootWith(save => { save.NumRuns = 1; save.scoreContainer.LogStat(7); });
 		screen = Game.Run("show");
 		Assert.Contains("[canvasMenu]", screen);
 		Assert.Contains("bestScore: BEST 7", screen);
+	}
+
+	[Fact]
+	public void Job02_ARunScoresTakesCoinsEndsAndIsSaved() {
+		Game.Boot(11);
+		Game.Run(CoinAndLanding);
+		Game.Run("click Panel_PreGame.OnClick_Google_Signin");
+		string screen = Game.Run("show");
+		Assert.Contains("_score: 1", screen);
+		Assert.Contains("_coins: 1", screen);
+		Assert.Contains(AudioSource.played, s => s.StartsWith("COIN_COLLECT"));
+
+		Game.Run("wait 6");
+		Assert.True(PlatformController.inst.isDead || !PlatformController.inst.isReady);
+		screen = Game.Run("show");
+		Assert.Contains("focused: Panel_RateUs", screen);
+		Assert.Contains("bestScore: BEST 1", screen);
+		Assert.Contains("\"coinStash\":1", Game.SaveFile);
+		Assert.Equal(1, Game.Save.NumRuns);
+		Assert.Equal(1, PlayGamesPlatform.Instance.leaderboards[GPGSIds.leaderboard_best_height][0].value);
+		Assert.Equal(1, PlayGamesPlatform.Instance.leaderboards[GPGSIds.leaderboard_most_coins_collected_in_a_run][0].value);
+	}
+}
+
+public class JobTests2 {
+	const string Begin = "click Panel_PreGame.OnClick_Begin";
+
+	[Fact]
+	public void Job03_TheTutorialRunWaitsForTheTutorialAndShowsTheDoubleJumpHint() {
+		Game.Boot();
+		Game.Run("click Panel_PreGame.OnClick_BeginTutorial", "wait 2");
+		Assert.Contains("[canvasIngameTute]", Game.Run("show"));
+		Assert.False(PlatformController.inst.isReady);
+
+		Game.Run("click Panel_PreGame.ShowInGameTutorial false", "wait 0.2");
+		Assert.True(PlatformController.inst.isReady);
+		Game.Run("tap");
+		Assert.True(Panel_Score.inst.dblJumpMessage.activeSelf);
+		Game.Run("wait 0.3", "tap");
+		Assert.False(Panel_Score.inst.dblJumpMessage.activeSelf);
+	}
+
+	[Fact]
+	public void Job04_ScoreMarkersStandAtTheScoresAndPassingOneShowsProgress() {
+		Game.Boot(11, before: () => {
+			PlayGamesPlatform.Instance.localUser.authenticated = true;
+			PlayGamesPlatform.Instance.leaderboards[GPGSIds.leaderboard_best_height] = new List<PlayGamesScore> {
+				new PlayGamesScore { userID = "ann", userName = "Ann", value = 3 } };
+		});
+		Game.Run(Begin, "wait 1");
+		UIBestMarker friend = Panel_Score.inst.markers.Single();
+		Assert.Equal("Ann", friend.bestLabel.text);
+		Assert.Equal(-2.5f, friend.bestTarget.position.y);
+		Assert.Equal(-5.5f, Panel_Score.inst.markerPlayer.bestTarget.position.y);
+		Assert.False(PlatformController.inst.scoreTrigger.display.activeSelf);
+
+		Game.Run("wait 0.3", "tap", "wait 0.6", "tap", "wait 1.7");
+		Assert.True(PlatformController.inst.score > 0);
+		Assert.True(PlatformController.inst.scoreTrigger.display.activeSelf);
+		Assert.Null(Panel_Score.inst.markerPlayer.bestTarget);
+	}
+
+	[Fact]
+	public void Job05_PauseStopsTimeResumeCountsDownAndQuitEndsTheRun() {
+		Game.Boot();
+		Game.Run(Begin, "wait 1.5", "click Panel_Score.Pausegame");
+		Assert.Equal("Panel_Pause", UIContainer.focused.name);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.NotNull(Panel_Pause.inst.screenshotImage.texture);
+		Game.Run("click Panel_Pause.OnClickedResume", "wait 2");
+		Assert.Contains("countdownText: 1", Game.Run("show"));
+		Game.Run("wait 1.1");
+		Assert.Equal("Panel_PreGame", UIContainer.focused.name);
+		Assert.Equal(1f, Time.timeScale);
+
+		Game.Run("background");
+		Assert.Equal("Panel_Pause", UIContainer.focused.name);
+		Game.Run("key Escape", "wait 3.1");
+		Assert.Equal(1f, Time.timeScale);
+
+		Game.Run("key Escape");
+		Assert.Equal("Panel_Pause", UIContainer.focused.name);
+		Game.Run("click Panel_Pause.OnClickedQuit", "wait 1");
+		Assert.Equal("Panel_PreGame", UIContainer.focused.name);
+		Assert.False(PlatformController.inst.isReady);
+		Assert.Contains("[canvasMenu]", Game.Run("show"));
+	}
+
+	[Fact]
+	public void Job06_ShareShowsTheEndOfGameTextAfterARunAndTheMidGameTextFromPause() {
+		Game.BootWith(save => { save.NumRuns = 1; save.scoreContainer.LogStat(5); });
+		Game.Run(Begin, "wait 10");
+		Assert.True(Panel_PreGame.inst.shareButton.activeSelf);
+		Assert.True(File.Exists(Path.Combine(Game.Folder, "screenshot.png")));
+		Game.Run("click Panel_PreGame.OnClick_Share");
+		Assert.Equal(Panel_Share.ShareContext.EndOfGame, Panel_Share.inst.currentShareContext);
+		Assert.Contains("shareText: " + LocM.inst.GetLocalizedStringRaw(GM.inst.shareText.stringID), Game.Run("show"));
+		Assert.StartsWith("SHARE_", GM.inst.shareText.stringID);
+
+		Game.Run("back", "wait 0.6", Begin, "wait 1.5", "click Panel_Score.Pausegame", "click Panel_Pause.OnClickedShare");
+		Assert.Equal(Panel_Share.ShareContext.MidGame, Panel_Share.inst.currentShareContext);
+		Assert.Contains("shareText: SHARE YOUR RUN", Game.Run("show"));
+	}
+}
+
+public class JobTests3 {
+	[Fact]
+	public void Job07_CustomiseBuysAndSelectsFromTheCarousels() {
+		Game.BootWith(save => { save.NumRuns = 1; save.coinStash = 30; });
+		Game.Run("wait 0.6", "click Panel_PreGame.OnClick_Customise", "wait 0.5");
+		string screen = Game.Run("show");
+		Assert.Contains("themeNameText: CLASSIC", screen);
+		Assert.Contains("playerNameText: DIGBY", screen);
+		Assert.Contains("trailNameText: CLASSIC TRAIL", screen);
+
+		Game.Run("swipe 650 200 50 200", "wait 0.5");
+		Assert.Contains("themeNameText: CRATES", Game.Run("show"));
+		Game.Run("click Panel_Customisation.OnClickedBuyTheme");
+		Assert.Equal(5, Game.Save.coinStash);
+		Assert.Equal(ThemeTypes.Crate, Game.Save.CurrentTheme);
+		Assert.Equal(ThemeTypes.Crate, TM.inst.current.themType);
+
+		Game.Run("swipe 650 1000 50 1000", "wait 0.5", "click Panel_Customisation.OnClickedBuyPlayer");
+		Assert.Equal("ROBO DIGBY", Panel_Customisation.inst.playerNameText.targetLabel.text);
+		Assert.Equal(5, Game.Save.coinStash);
+		Assert.False(Game.Save.DoesOwnSkin(PlayerSkin.Robot));
+
+		Game.Run("swipe 650 1000 50 1000", "wait 0.5", "swipe 650 1000 50 1000", "wait 0.5");
+		Assert.Contains("playerNameText: RANDOM", Game.Run("show"));
+		Game.Run("click Panel_Customisation.OnClickedSelectPlayer");
+		Assert.True(Game.Save.shuffleSkin);
+
+		Game.Run("swipe 650 200 50 200", "wait 0.5", "click Panel_Customisation.OpenStore 1");
+		Assert.True(Game.Logged("OpenURL: https://play.google.com/store/apps/details?id=com.example.digbyforever"));
+		Game.Run("click Panel_Customisation.Close", "wait 0.6");
+		Assert.Equal("Panel_PreGame", UIContainer.focused.name);
+		Assert.Contains("\"shuffleSkin\":true", Game.SaveFile);
+	}
+
+	[Fact]
+	public void Job08_TheShopListsPacksBillingAnswersUnpaidAndAnAdGivesTenCoins() {
+		Game.BootWith(save => save.NumRuns = 1);
+		Game.Run("wait 0.6", "click Panel_PreGame.OnClick_Shop", "wait 0.5");
+		string screen = Game.Run("show");
+		Assert.Contains("[canvasShop]", screen);
+		Assert.Contains("desc_Coins_Small: 100 COINS", screen);
+		Assert.Contains("desc_Coins_Large: 1000 COINS", screen);
+
+		Game.Run("click Panel_PreGame.OnClick_BuyCoins 1", "click Panel_PreGame.OnClicked_BuyRemoveAds");
+		Assert.True(Game.Logged("Billing: coins_small unpaid"));
+		Assert.Equal(0, Game.Save.coinStash);
+		Assert.False(Game.Save.opt_removeAds);
+
+		Game.Run("click Panel_PreGame.OnClick_Shop_WatchAd", "wait 1");
+		Assert.Equal(10, Game.Save.coinStash);
+		Assert.Contains("info_PlusCoins: +10 COINS", Game.Run("show"));
+		Game.Run("click Panel_PreGame.OnClick_Shop_Close", "wait 0.6");
+		Assert.DoesNotContain("[canvasShop]", Game.Run("show"));
+	}
+
+	[Fact]
+	public void Job09_SettingsToggleOptionsAndResetDataAsksFirst() {
+		Game.BootWith(save => { save.NumRuns = 3; save.coinStash = 40; });
+		Game.Run("wait 0.6", "click Panel_Settings.FocusOnThis", "wait 0.6");
+		string screen = Game.Run("show");
+		Assert.Contains("text: FRIENDS' SCORES: ON", screen);
+		Assert.Contains("text: RATE US", screen);
+		Assert.DoesNotContain("RESET DATA", screen);
+
+		Game.Run("click UISettingsButton#1.OnClicked");
+		Assert.Contains("text: FRIENDS' SCORES: OFF", Game.Run("show"));
+		Assert.Contains("\"opt_friendsScores\":false", Game.SaveFile);
+		Game.Run("click Panel_Settings.OnClicked_Mute", "click Panel_Settings.OnClicked_ConserveBattery", "click Panel_Settings.OnClicked_RestorePurchases");
+		Assert.True(Game.Save.opt_muteAudio);
+		Assert.Equal(30, Application.targetFrameRate);
+
+		Game.Run("click Panel_Settings.ToggleAdmin");
+		Assert.Contains("text: FPS: OFF", Game.Run("show"));
+		Game.Run("click UISettingsButton#5.OnClicked");
+		Assert.Contains("question: DELETE ALL YOUR DATA?", Game.Run("show"));
+		Game.Run("click Panel_ConfirmPrompt.OnClicked_No");
+		Assert.Equal("Panel_Settings", UIContainer.focused.name);
+		Assert.Equal(40, Game.Save.coinStash);
+
+		Game.Run("click UISettingsButton#5.OnClicked", "click Panel_ConfirmPrompt.OnClicked_Yes", "wait 3");
+		Assert.Equal(0, Game.Save.coinStash);
+		Assert.Contains("[canvasTutorial]", Game.Run("show"));
+
+		Game.Run("click Panel_Settings.FocusOnThis", "wait 0.6", "back", "wait 0.6");
+		Assert.Equal("Panel_PreGame", UIContainer.focused.name);
+		Assert.False(Panel_Settings.inst._root.activeSelf);
+	}
+
+	[Fact]
+	public void Job10_ChoosingALanguageChangesEveryLabelAndDisablesItsButton() {
+		Game.BootWith(save => save.NumRuns = 1);
+		Game.Run("wait 0.6", "click Panel_Settings.FocusOnThis", "wait 0.6", "click UISettingsButton#0.OnClicked", "wait 0.6");
+		Assert.Equal("Panel_Language", UIContainer.focused.name);
+		Assert.True(Panel_Language.inst.languageButtons.Single(b => b.name == "Button_EN").disabled);
+
+		Game.Run("click Panel_Language.SetLanguageInt 1");
+		Assert.True(Panel_Language.inst.languageButtons.Single(b => b.name == "Button_ES").disabled);
+		Assert.False(Panel_Language.inst.languageButtons.Single(b => b.name == "Button_EN").disabled);
+		Game.Run("back", "wait 0.6");
+		string screen = Game.Run("show");
+		Assert.Contains("text: IDIOMA", screen);
+		Assert.Contains("text: CRÉDITOS", screen);
+
+		Game.Boot(folder: Game.Folder);
+		Assert.Contains("text: IDIOMA", Game.Run("wait 0.6", "click Panel_Settings.FocusOnThis", "wait 0.6", "show"));
+	}
+
+	[Fact]
+	public void Job11_VolumeSlidersSetTheSavedVolumesAndSoundsFollow() {
+		Game.BootWith(save => save.NumRuns = 1);
+		Game.Run("wait 0.6", "click Panel_Settings.FocusOnThis", "wait 0.6");
+		Assert.Contains("textDisplay: MUSIC 100%", Game.Run("show"));
+		Game.Run("click UIAudioSlider#0.OnSliderChanged 10", "click UIAudioSlider#1.OnSliderChanged 0", "wait 1");
+		string screen = Game.Run("show");
+		Assert.Contains("textDisplay: MUSIC 50%", screen);
+		Assert.Contains("textDisplay: EFFECTS OFF", screen);
+		Assert.Equal(0.5f, MusicM.inst.layers[0].volume);
+
+		Game.Run("click UIAudioSlider#1.OnSliderChanged 5", "back", "wait 0.6");
+		AudioSource.played.Clear();
+		Game.Run("click Panel_PreGame.OnClick_Customise", "wait 0.2");
+		Assert.Contains("UI_SCROLL_DECK@0.25", AudioSource.played);
+		Game.Run("click Panel_Settings.OnClicked_Mute", "wait 1");
+		AudioSource.played.Clear();
+		Game.Run("click Panel_Customisation.CycleDirectionTheme 1");
+		Assert.Empty(AudioSource.played);
+		Assert.Equal(0f, MusicM.inst.layers[0].volume);
 	}
 }
