@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GooglePlayGames;
+using UnityEngine.UI;
 using UnityEngine;
 using Xunit;
 
@@ -256,5 +257,114 @@ public class JobTests3 {
 		Game.Run("click Panel_Customisation.CycleDirectionTheme 1");
 		Assert.Empty(AudioSource.played);
 		Assert.Equal(0f, MusicM.inst.layers[0].volume);
+	}
+}
+
+public class JobTests4 {
+	[Fact]
+	public void Job12_RateUsOkOpensTheStorePageAndCancelCloses() {
+		Game.BootWith(save => save.NumRuns = 3);
+		Game.Run("wait 0.6", "click Panel_Settings.FocusOnThis", "wait 0.6", "click UISettingsButton#3.OnClicked", "wait 0.3");
+		Assert.Equal("Panel_RateUs", UIContainer.focused.name);
+		Game.Run("click Panel_RateUs.OnClicked_Cancel");
+		Assert.Equal("Panel_Settings", UIContainer.focused.name);
+		Assert.False(Game.Logged("OpenURL"));
+		Game.Run("click UISettingsButton#3.OnClicked", "wait 0.3", "click Panel_RateUs.OnClicked_Ok");
+		Assert.True(Game.Logged("OpenURL: https://play.google.com/store/apps/details?id=com.example.digby"));
+		Assert.Equal("Panel_Settings", UIContainer.focused.name);
+	}
+
+	[Fact]
+	public void Job13_MoreGamesSlidesInAndOpensEachGamesStorePage() {
+		Game.BootWith(save => save.NumRuns = 1);
+		Game.Run("wait 0.6", "click Panel_MoreGames.FocusOnThis", "wait 0.5");
+		Assert.Equal(50f, Panel_MoreGames.inst.content.anchoredPosition.y);
+		Game.Run("click Panel_MoreGames.OnClick_Cubemen", "click Panel_MoreGames.OnClick_DigbyJump");
+		Assert.True(Game.Logged("OpenURL: https://play.google.com/store/apps/details?id=com.example.cubemen"));
+		Assert.True(Game.Logged("OpenURL: https://play.google.com/store/apps/details?id=com.example.digbyjump"));
+		Game.Run("back", "wait 0.7");
+		Assert.False(Panel_MoreGames.inst._root.activeSelf);
+	}
+
+	[Fact]
+	public void Job14_RecordingOptionsCycleAndAreSavedWhenThePanelCloses() {
+		Game.BootWith(save => save.NumRuns = 1);
+		Game.Run("wait 0.6", "click Panel_ReplayKit.FocusOnThis", "wait 0.5");
+		string screen = Game.Run("show");
+		Assert.Contains("modeButtonText: MANUAL", screen);
+		Assert.Contains("micButtonText: MIC: OFF", screen);
+		Game.Run("click Panel_ReplayKit.OnClicked_Mode");
+		Assert.Contains("modeDescText: Records every run.", Game.Run("show"));
+		Game.Run("click Panel_ReplayKit.OnClicked_Mode");
+		Assert.Contains("modeButtonText: BROADCAST", Game.Run("show"));
+		Game.Run("click Panel_ReplayKit.OnClicked_Mode", "click Panel_ReplayKit.OnClicked_Mode", "click Panel_ReplayKit.OnClicked_Mic", "click Panel_ReplayKit.OnClicked_Cam");
+		screen = Game.Run("show");
+		Assert.Contains("modeButtonText: AUTO", screen);
+		Assert.Contains("micButtonText: MIC: ON", screen);
+		Game.Run("back", "wait 0.7");
+		Assert.Contains("\"opt_recordMode\":1", Game.SaveFile);
+		Assert.Contains("\"opt_recordMic\":true", Game.SaveFile);
+		Assert.Contains("\"opt_recordCamera\":true", Game.SaveFile);
+	}
+
+	[Fact]
+	public void Job15_CreditsOpenFromSettingsAndGoBack() {
+		Game.BootWith(save => save.NumRuns = 1);
+		Game.Run("wait 0.6", "click Panel_Settings.FocusOnThis", "wait 0.6", "click UISettingsButton#2.OnClicked");
+		Assert.Equal("Panel_Credits", UIContainer.focused.name);
+		Assert.Contains("CreditsText: CREDITS", Game.Run("show"));
+		Game.Run("back");
+		Assert.Equal("Panel_Settings", UIContainer.focused.name);
+		Assert.DoesNotContain("CreditsText", Game.Run("show"));
+	}
+
+	[Fact]
+	public void Job16_GooglePlayGamesSignsInAndOutAndOpensItsScreens() {
+		Game.BootWith(save => save.NumRuns = 1);
+		Game.Run("wait 0.6");
+		GameObject[] buttons = Panel_PreGame.inst.menuButtons;
+		Assert.True(buttons[1].activeSelf);
+		Assert.False(buttons[2].activeSelf);
+		Game.Run("click Panel_PreGame.OpenGoogleLeaderboards");
+		Assert.True(PlayGamesPlatform.Instance.localUser.authenticated);
+		Assert.True(Game.Logged("Google Play Games: leaderboards"));
+		Assert.False(buttons[1].activeSelf);
+		Assert.True(buttons[2].activeSelf);
+		Game.Run("click Panel_PreGame.OpenGoogleAchievements");
+		Assert.True(Game.Logged("Google Play Games: achievements"));
+
+		Game.Run("click Panel_PreGame.OnClick_Google_Signin");
+		Assert.False(PlayGamesPlatform.Instance.localUser.authenticated);
+		Assert.True(buttons[1].activeSelf);
+		Assert.False(GM.signedIntoGooglePlay);
+	}
+
+	[Fact]
+	public void Job17_SmallUIPiecesRun() {
+		Game.BootWith(save => { save.NumRuns = 1; save.coinStash = 12; save.scoreContainer.LogStat(4); });
+		T Piece<T>() where T : Component { return Object.FindObjectsOfType<T>()[0]; }
+		Assert.Contains("coinLabel: 12", Game.Run("show"));
+		Assert.Equal(0.6f, Object.FindObjectsOfType<CanvasScaler>()[0].matchWidthOrHeight);
+		Assert.Equal("platformSprites1", Piece<UIPlatformIcon>().icon.sprite.name);
+		Assert.Contains("UI_FLASHY_BUTTON@1", AudioSource.played);
+		Game.Run("click UINotification.SetNumber 3");
+		Assert.Contains("number: 3", Game.Run("show"));
+
+		var sprites = new System.Collections.Generic.HashSet<string>();
+		float fill = Piece<UIFancyFlash>().item.fillAmount;
+		for (int i = 0; i < 40; i++) {
+			Game.Run("wait 0.1");
+			sprites.Add(Piece<UISpriteAnimator>()._image.sprite.name + Piece<UISpriteRandomAnimator>()._image.sprite.name + Piece<UIDigbyRandomAnimator>()._image.sprite.name);
+		}
+		Assert.True(sprites.Count > 2);
+		Assert.NotEqual(fill, Piece<UIFancyFlash>().item.fillAmount);
+		Assert.NotEqual(0f, Piece<UIStartBurst>().starBurst.localEulerAngles.z);
+
+		Game.Run("click Panel_PreGame.OnClick_Begin", "wait 0.1");
+		float y = Panel_Score.inst.markerPlayer.bestRect.anchoredPosition.y;
+		Game.Run("wait 0.5");
+		Assert.NotEqual(y, Panel_Score.inst.markerPlayer.bestRect.anchoredPosition.y);
+		Game.Save.AddCoins(3);
+		Assert.Contains("_coins: 15", Game.Run("show"));
 	}
 }
