@@ -108,7 +108,4 @@ public static class GoKitTweenExtensions {
 	public static GoTween localPositionTo(this Transform self, float duration, Vector3 endValue, bool isRelative = false) {
 		return Go.to(self, duration, new GoTweenConfig().localPosition(endValue, isRelative));
 	}
-	public static GoTween positionTo(this Transform self, float duration, Vector3 endValue, bool isRelative = false) {
-		return Go.to(self, duration, new GoTweenConfig().position(endValue, isRelative));
-	}
 }

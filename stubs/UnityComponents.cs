@@ -19,8 +19,6 @@ namespace UnityEngine {
 		public Vector3 localScale { get; set; } = Vector3.one;
 
 		public Transform parent { get { return _parent; } set { SetParent(value); } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 
 		public Vector3 position {
 			get { return _parent == null ? localPosition : _parent.position + localPosition; }
@@ -303,10 +301,8 @@ namespace UnityEngine {
 			}
 		}
 
-		public static string GetString(string key, string defaultValue = "") { return Prefs.TryGetValue(key, out var v) ? v : defaultValue; }
-		public static void SetString(string key, string value) { Prefs[key] = value; }
-		public static int GetInt(string key, int defaultValue = 0) { return int.TryParse(GetString(key), out int v) ? v : defaultValue; }
-		public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
+		public static int GetInt(string key, int defaultValue = 0) { return Prefs.TryGetValue(key, out var v) ? int.Parse(v) : defaultValue; }
+		public static void SetInt(string key, int value) { Prefs[key] = value.ToString(); }
 		public static void Save() {
 			string json = JsonSerializer.Serialize(Prefs);
 			File.WriteAllText(loadedFrom, json);
