@@ -47,10 +47,6 @@ public class JobTests {
 		Assert.Equal(1, PlayGamesPlatform.Instance.leaderboards[GPGSIds.leaderboard_best_height][0].value);
 		Assert.Equal(1, PlayGamesPlatform.Instance.leaderboards[GPGSIds.leaderboard_most_coins_collected_in_a_run][0].value);
 	}
-}
-
-public class JobTests2 {
-	const string Begin = "click Panel_PreGame.OnClick_Begin";
 
 	[Fact]
 	public void Job03_TheTutorialRunWaitsForTheTutorialAndShowsTheDoubleJumpHint() {
@@ -128,9 +124,6 @@ public class JobTests2 {
 		Assert.Equal(Panel_Share.ShareContext.MidGame, Panel_Share.inst.currentShareContext);
 		Assert.Contains("shareText: SHARE YOUR RUN", Game.Run("show"));
 	}
-}
-
-public class JobTests3 {
 	[Fact]
 	public void Job07_CustomiseBuysAndSelectsFromTheCarousels() {
 		Game.BootWith(save => { save.NumRuns = 1; save.coinStash = 30; });
@@ -258,9 +251,6 @@ public class JobTests3 {
 		Assert.Empty(AudioSource.played);
 		Assert.Equal(0f, MusicM.inst.layers[0].volume);
 	}
-}
-
-public class JobTests4 {
 	[Fact]
 	public void Job12_RateUsOkOpensTheStorePageAndCancelCloses() {
 		Game.BootWith(save => save.NumRuns = 3);
