@@ -68,19 +68,26 @@ public class JobTests {
 		Game.Boot(11, before: () => {
 			PlayGamesPlatform.Instance.localUser.authenticated = true;
 			PlayGamesPlatform.Instance.leaderboards[GPGSIds.leaderboard_best_height] = new List<PlayGamesScore> {
-				new PlayGamesScore { userID = "ann", userName = "Ann", value = 3 } };
+				new PlayGamesScore { userID = "ann", userName = "Ann", value = 1 } };
 		});
 		Game.Run(Begin, "wait 1");
 		UIBestMarker friend = Panel_Score.inst.markers.Single();
 		Assert.Equal("Ann", friend.bestLabel.text);
-		Assert.Equal(-2.5f, friend.bestTarget.position.y);
+		Assert.Equal(-4.5f, friend.bestTarget.position.y);
 		Assert.Equal(-5.5f, Panel_Score.inst.markerPlayer.bestTarget.position.y);
 		Assert.False(PlatformController.inst.scoreTrigger.display.activeSelf);
 
 		Game.Run("wait 0.3", "tap", "wait 0.6", "tap", "wait 1.7");
-		Assert.True(PlatformController.inst.score > 0);
+		Assert.Equal(1, PlatformController.inst.score);
 		Assert.True(PlatformController.inst.scoreTrigger.display.activeSelf);
 		Assert.Null(Panel_Score.inst.markerPlayer.bestTarget);
+		Assert.NotNull(friend.bestTarget);
+
+		Game.Run("wait 0.6", "tap", "wait 2.2", "tap", "wait 2");
+		Assert.Equal(3, PlatformController.inst.score);
+		Assert.Null(friend.bestTarget);
+		Assert.True(PlatformController.inst.scoreTrigger.display.activeSelf);
+		Assert.Equal(-4.5f, PlatformController.inst.scoreTrigger.root.position.y);
 	}
 
 	[Fact]
@@ -190,7 +197,10 @@ public class JobTests {
 		Game.Run("click UISettingsButton#1.OnClicked");
 		Assert.Contains("text: FRIENDS' SCORES: OFF", Game.Run("show"));
 		Assert.Contains("\"opt_friendsScores\":false", Game.SaveFile);
+		Billing.BillingStore.AnswerPaid(true);
+		Billing.BillingStore.Purchase("remove_ads", paid => { });
 		Game.Run("click Panel_Settings.OnClicked_Mute", "click Panel_Settings.OnClicked_ConserveBattery", "click Panel_Settings.OnClicked_RestorePurchases");
+		Assert.True(Game.Save.opt_removeAds);
 		Assert.True(Game.Save.opt_muteAudio);
 		Assert.Equal(30, Application.targetFrameRate);
 

@@ -103,7 +103,8 @@ public class RuleTests {
 		Game.Run("wait 3", "click Panel_PreGame.OnClick_Customise", "wait 0.5");
 		Assert.Contains(GPGSIds.achievement_a_bit_of_bling, PlayGamesPlatform.Instance.achievements);
 		Debug.history.Clear();
-		Game.Run("click Panel_Customisation.OnClickedSelectTrail");
+		Game.Run("click Panel_Customisation.Close", "wait 0.6", "click Panel_PreGame.OnClick_Customise", "wait 0.5");
+		Assert.Equal("Panel_Customisation", UIContainer.focused.name);
 		Assert.False(Game.Logged("achievement unlocked"));
 	}
 
