@@ -68,12 +68,12 @@ namespace UnityEngine {
 					foreach (var other in colliders) {
 						if (other.gameObject == b.gameObject || !mine.bounds.Intersects(other.bounds)) continue;
 						var pair = mine.GetHashCode() < other.GetHashCode() ? (mine, other) : (other, mine);
-						if (now.Add(pair) && !Engine.Touching.Contains(pair)) Enter(mine, other);
+						if (now.Add(pair) && !Engine.touching.Contains(pair)) Enter(mine, other);
 					}
 				}
 			}
-			Engine.Touching.Clear();
-			Engine.Touching.UnionWith(now);
+			Engine.touching.Clear();
+			Engine.touching.UnionWith(now);
 		}
 
 		static void Enter(Collider a, Collider b) {
