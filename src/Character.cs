@@ -18,7 +18,6 @@ public class Character : MonoBehaviour {
 	public ParticleSystem explosion;
 	public PlayerTrail trail;
 	public float jumpSpeed = 6.5f;
-	bool dead;
 
 	void Awake() {
 		PrimaryPlayer = this;
@@ -33,7 +32,7 @@ public class Character : MonoBehaviour {
 	}
 
 	public bool Jump(int jumpCount) {
-		if (inMenu || dead || PlatformController.inst.isDead)
+		if (inMenu || PlatformController.inst.isDead)
 			return false;
 
 		if (jumpCount == 0) {
@@ -56,7 +55,7 @@ public class Character : MonoBehaviour {
 	}
 
 	void OnCollisionEnter(Collision c) {
-		if (inMenu || dead || PlatformController.inst.isDead || c.collider.GetComponent<Platform>() == null)
+		if (inMenu || PlatformController.inst.isDead || c.collider.GetComponent<Platform>() == null)
 			return;
 
 		if (PlatformController.inst.CheckPos(c.contacts[0].point, c.collider)) {
@@ -74,7 +73,6 @@ public class Character : MonoBehaviour {
 
 	public void Begin() {
 		inMenu = false;
-		dead = false;
 		if (GM.inst.currentSaveData.shuffleTrail)
 			LoadTrail(true);
 		else
@@ -82,7 +80,6 @@ public class Character : MonoBehaviour {
 	}
 
 	public void Explode() {
-		dead = true;
 		visuals.SetActive(false);
 		explosion.Play();
 		_rigidBody.velocity = Vector3.zero;
@@ -101,7 +98,6 @@ public class Character : MonoBehaviour {
 		_rigidBody.isKinematic = true;
 		visuals.SetActive(true);
 		inMenu = true;
-		dead = false;
 		if (trail != null)
 			trail.OnPlayerRespawned();
 
