@@ -141,7 +141,8 @@ public static class Sandbox {
 		flash.itemKey.container = pre;
 		foreach (Type piece in new[] { typeof(UIDigbyRandomAnimator), typeof(UISpriteAnimator), typeof(UISpriteRandomAnimator), typeof(UIStartBurst),
 			typeof(UIFancyFade), typeof(UIPlatformIcon), typeof(UINotification), typeof(UIReplaykitRecordIcon) }) {
-			Fill((Component)Add<Transform>(menu, piece.Name).gameObject.AddComponent(piece));
+			Component c = Fill((Component)Add<Transform>(menu, piece.Name).gameObject.AddComponent(piece));
+			if (c is UINotification n) Put(n.root, n.number);
 		}
 
 		var score = Add<Panel_Score>(canvas, "Panel_Score");

@@ -59,11 +59,13 @@ public class Character : MonoBehaviour {
 			return;
 
 		if (PlatformController.inst.CheckPos(c.contacts[0].point, c.collider)) {
+			int jumpIndex = _state == CharState.DblJumping ? 1 : 0;
 			_state = CharState.Standing;
 			_rigidBody.velocity = Vector3.zero;
 			_rigidBody.useGravity = false;
 			_rigidBody.isKinematic = true;
 			_transform.SetParent(c.collider.transform);
+			Platform.current.ShowDust(_transform.localPosition.x, jumpIndex);
 		}
 	}
 

@@ -1014,7 +1014,7 @@ public class Panel_Customisation : UIContainer
 
         SetSelectedSkin(spawnedPlayerPreviews[index].skinType);
 
-        themePreviewRoot.localPosition = new Vector3(-(index * themeSpacing), themePreviewRoot.localPosition.y, themePreviewRoot.localPosition.z);
+        playerPreviewRoot.localPosition = new Vector3(-(index * playerSpacing), playerPreviewRoot.localPosition.y, playerPreviewRoot.localPosition.z);
     }
 
     public void CycleDirectionTheme(int direction)

@@ -161,6 +161,7 @@ public class Panel_PreGame : UIContainer {
 
 		shareButton.SetActive(GM.inst.currentSaveData.best > 0 && GM.inst.hasScreenshot && GM.inst.currentSaveData.NumRuns > 1);
 		shareButtonBounce.SetActive(shareButton.activeSelf && GM.inst.beatBestScore);
+		shareButtonBounce.GetComponent<UIBounce>().isBouncing = shareButtonBounce.activeSelf;
 
 
 		if (GM.inst.beatBestScore && !GM.inst.currentSaveData.hasAskedRateUs && !PlatformController.inst.didShowInterstitial) {

@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -58,5 +59,6 @@ public class Panel_Share : UIContainer {
 		} else if(currentShareContext == ShareContext.MidGame) {
 			body = LocM.inst.GetLocalizedStringRaw("SHARE_MIDGAME");
 		}
+		Android.ShareSheet.Share(body, Path.Combine(Application.persistentDataPath, "screenshot.png"));
 	}
 }

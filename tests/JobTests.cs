@@ -36,6 +36,7 @@ public class JobTests {
 		Assert.Contains("_score: 1", screen);
 		Assert.Contains("_coins: 1", screen);
 		Assert.Contains(AudioSource.played, s => s.StartsWith("COIN_COLLECT"));
+		Assert.True(Platform.current.groundDust[1].isPlaying);
 
 		Game.Run("wait 6");
 		Assert.True(PlatformController.inst.isDead || !PlatformController.inst.isReady);
@@ -126,6 +127,8 @@ public class JobTests {
 		Assert.Equal(Panel_Share.ShareContext.EndOfGame, Panel_Share.inst.currentShareContext);
 		Assert.Contains("shareText: " + LocM.inst.GetLocalizedStringRaw(GM.inst.shareText.stringID), Game.Run("show"));
 		Assert.StartsWith("SHARE_", GM.inst.shareText.stringID);
+		Game.Run("click Panel_Share.OnClickedShare");
+		Assert.True(Game.Logged("Share: " + LocM.inst.GetLocalizedStringRaw("SHARE_DEATH") + " + " + Path.Combine(Game.Folder, "screenshot.png")));
 
 		Game.Run("back", "wait 0.6", Begin, "wait 1.5", "click Panel_Score.Pausegame", "click Panel_Pause.OnClickedShare");
 		Assert.Equal(Panel_Share.ShareContext.MidGame, Panel_Share.inst.currentShareContext);
@@ -147,8 +150,9 @@ public class JobTests {
 		Assert.Equal(ThemeTypes.Crate, Game.Save.CurrentTheme);
 		Assert.Equal(ThemeTypes.Crate, TM.inst.current.themType);
 
-		Game.Run("swipe 650 1000 50 1000", "wait 0.5", "click Panel_Customisation.OnClickedBuyPlayer");
+		Game.Run("click Panel_Customisation.CycleDirectionSkin 1", "wait 0.5", "click Panel_Customisation.OnClickedBuyPlayer");
 		Assert.Equal("ROBO DIGBY", Panel_Customisation.inst.playerNameText.targetLabel.text);
+		Assert.Equal(-Panel_Customisation.inst.playerSpacing, Panel_Customisation.inst.playerPreviewRoot.localPosition.x);
 		Assert.Equal(5, Game.Save.coinStash);
 		Assert.False(Game.Save.DoesOwnSkin(PlayerSkin.Robot));
 
@@ -366,5 +370,11 @@ public class JobTests {
 		Assert.NotEqual(y, Panel_Score.inst.markerPlayer.bestRect.anchoredPosition.y);
 		Game.Save.AddCoins(3);
 		Assert.Contains("_coins: 15", Game.Run("show"));
+
+		Game.BootWith(save => save.NumRuns = 1, 11);
+		Game.Run(CoinAndLanding);
+		Game.Run("wait 6");
+		Transform bounce = Piece<UIBounce>().bounceRect;
+		Assert.Contains(Enumerable.Range(0, 20).Select(i => { Game.Run("wait 0.1"); return bounce.localScale.x; }), x => x > 1.1f);
 	}
 }
