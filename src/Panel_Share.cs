@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -59,6 +58,6 @@ public class Panel_Share : UIContainer {
 		} else if(currentShareContext == ShareContext.MidGame) {
 			body = LocM.inst.GetLocalizedStringRaw("SHARE_MIDGAME");
 		}
-		Android.ShareSheet.Share(body, Path.Combine(Application.persistentDataPath, "screenshot.png"));
+		Android.ShareSheet.Share(body, GM.inst.recorder.SavePath);
 	}
 }

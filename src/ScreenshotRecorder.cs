@@ -5,6 +5,10 @@ using UnityEngine;
 public class ScreenshotRecorder : MonoBehaviour {
 	public Texture2D screenshot;
 
+	public string SavePath {
+		get { return Path.Combine(Application.persistentDataPath, "screenshot.png"); }
+	}
+
 	public void TakeScreenshot() {
 		screenshot = ScreenCapture.CaptureScreenshotAsTexture();
 	}
@@ -18,7 +22,7 @@ public class ScreenshotRecorder : MonoBehaviour {
 		if (screenshot == null) {
 			return;
 		}
-		File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "screenshot.png"), screenshot.EncodeToPNG());
+		File.WriteAllBytes(SavePath, screenshot.EncodeToPNG());
 		GM.inst.hasScreenshot = true;
 	}
 }
