@@ -512,7 +512,7 @@ public class Panel_Customisation : UIContainer
                     newPosX[1] = localPos.x + (moveMomentum[1] * swipeSpeed[1]);
                 }
 
-                roundedPosX[1] = selectedIndex[1] * playerSpacing;
+                roundedPosX[1] = selectedIndex[1] * -playerSpacing;
 
                 if (Mathf.Abs(newPosX[1] - roundedPosX[1]) < 0.85f) {
                     if (moveMomentum[1] < swipeMargin) {
@@ -546,7 +546,7 @@ public class Panel_Customisation : UIContainer
                     newPosX[2] = localPos.x + (moveMomentum[2] * swipeSpeed[2]);
                 }
 
-                roundedPosX[2] = selectedIndex[2] * trailSpacing;
+                roundedPosX[2] = selectedIndex[2] * -trailSpacing;
 
                 if (Mathf.Abs(newPosX[2] - roundedPosX[2]) < 0.85f) {
                     if (moveMomentum[2] < swipeMargin) {
@@ -579,7 +579,7 @@ public class Panel_Customisation : UIContainer
                     newPosX[0] = localPos.x + (moveMomentum[0] * swipeSpeed[0]);
                 }
 
-                roundedPosX[0] = selectedIndex[0] * themeSpacing;
+                roundedPosX[0] = selectedIndex[0] * -themeSpacing;
 
                 if (Mathf.Abs(newPosX[0] - roundedPosX[0]) < 0.85f) {
                     if (moveMomentum[0] < swipeMargin) {
@@ -1011,6 +1011,7 @@ public class Panel_Customisation : UIContainer
         var index = spawnedPlayerPreviews.IndexOf(selectedPlayerPreview);
 
         index = Mathf.Clamp(index + direction, 0, spawnedPlayerPreviews.Count - 1);
+        selectedIndex[1] = index;
 
         SetSelectedSkin(spawnedPlayerPreviews[index].skinType);
 
@@ -1022,6 +1023,7 @@ public class Panel_Customisation : UIContainer
         var index = spawnedThemePreviews.IndexOf(selectedThemePreview);
 
         index = Mathf.Clamp(index + direction, 0, spawnedThemePreviews.Count - 1);
+        selectedIndex[0] = index;
 
         SetSelectedTheme(spawnedThemePreviews[index].themeType);
 

@@ -59,7 +59,7 @@ public class Platform : MonoBehaviour {
       
       _transform.position += new Vector3(isLeft ? 1.5f : -1.5f, 0, 0);
 
-      if (PlatformController.inst.currentHeight < 50) speed = Mathf.Clamp(speed, -3.5f, 3.5f);
+      if (PlatformController.inst.currentHeight < 25) speed = Mathf.Clamp(speed, -3.5f, 3.5f);
       else if (PlatformController.inst.currentHeight < 50) speed = Mathf.Clamp(speed, -3.9f, 3.9f);
       else speed = Mathf.Clamp(speed, -4.2f, 4.2f);
 

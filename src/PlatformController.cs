@@ -291,7 +291,7 @@ public class PlatformController : MonoBehaviour
 
 	void SetNextJumpTime()
 	{
-		nextJumpTime = Time.time + UnityEngine.Random.Range(2, 3);
+		nextJumpTime = Time.time + UnityEngine.Random.Range(2f, 3f);
 	}
 
 	public bool CheckPos(Vector3 p, Collider c)
@@ -322,7 +322,7 @@ public class PlatformController : MonoBehaviour
 				}
 
 				Platform.current = c.GetComponent<Platform>();
-				if( Platform.current._transform.localScale.x < 1.5f )
+				if( Platform.current._collider.size.x < 1.5f )
 				    GM.inst.currentSaveData.playerStats.Add(PlayerStat.SMALL_PLATS, 1);
 
 				jumpCount = 0;
@@ -369,8 +369,8 @@ public class PlatformController : MonoBehaviour
 
 	bool WidthOk()
 	{
-		float minX = currentPlatform._transform.position.x - (currentPlatform._transform.localScale.x * 0.5f);
-		float maxX = currentPlatform._transform.position.x + (currentPlatform._transform.localScale.x * 0.5f);
+		float minX = currentPlatform._transform.position.x - (currentPlatform._collider.size.x * 0.5f);
+		float maxX = currentPlatform._transform.position.x + (currentPlatform._collider.size.x * 0.5f);
 
 		return _character.transform.position.x > minX &&
 			_character.transform.position.x < maxX;

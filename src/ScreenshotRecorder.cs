@@ -10,6 +10,9 @@ public class ScreenshotRecorder : MonoBehaviour {
 	}
 
 	public void TakeScreenshot() {
+		if (screenshot != null) {
+			Destroy(screenshot);
+		}
 		screenshot = ScreenCapture.CaptureScreenshotAsTexture();
 	}
 

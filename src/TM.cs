@@ -257,7 +257,8 @@ public class TM : MonoBehaviour {
     }
 
     var q = players.Find((Character p) => (int)p.skinType == GM.inst.currentSaveData.ownedPSkins[index]);
-    while (GM.inst.currentSaveData.ownedPSkins.Count > 1 && (q == null || q.skinType == ignoreType)) {
+    int tries = GM.inst.currentSaveData.ownedPSkins.Count;
+    while (tries-- > 1 && (q == null || q.skinType == ignoreType)) {
       if (index > 0)
         index--;
       else

@@ -25,7 +25,7 @@ public class UIDigbyRandomAnimator : MonoBehaviour {
 			if(!dblBlinking && r > 80) {
 				dblBlinking = true;
 				blinkCount = 0;
-				cachedSprite = _image.sprite;
+				cachedSprite = _image.sprite != blinkSprite ? _image.sprite : lookSprites[0];
 				_image.sprite = blinkSprite;
 				waitTimer = Time.unscaledTime + 0.05f;
 			} else if(dblBlinking) {

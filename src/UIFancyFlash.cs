@@ -18,7 +18,7 @@ public class UIFancyFlash : MonoBehaviour {
 			itemRect.localEulerAngles = Vector3.zero;
 			item.fillAmount = 0;
 			isRunning = true;
-			StartCoroutine(FancyFlash());
+			StartCoroutine("FancyFlash");
 		}
 	}
 

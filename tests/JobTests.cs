@@ -37,6 +37,7 @@ public class JobTests {
 		Assert.Contains("_coins: 1", screen);
 		Assert.Contains(AudioSource.played, s => s.StartsWith("COIN_COLLECT"));
 		Assert.True(Platform.current.groundDust[1].isPlaying);
+		Assert.Equal(0, Game.Save.playerStats.GetCount(PlayerStat.SMALL_PLATS)); // the platform is two wide
 
 		Game.Run("wait 6");
 		Assert.True(PlatformController.inst.isDead || !PlatformController.inst.isReady);
@@ -149,6 +150,8 @@ public class JobTests {
 		Assert.Equal(5, Game.Save.coinStash);
 		Assert.Equal(ThemeTypes.Crate, Game.Save.CurrentTheme);
 		Assert.Equal(ThemeTypes.Crate, TM.inst.current.themType);
+		Game.Run("click Panel_Customisation.CycleDirectionTheme 1", "wait 0.5");
+		Assert.Equal(-2 * Panel_Customisation.inst.themeSpacing, Panel_Customisation.inst.themePreviewRoot.localPosition.x);
 
 		Game.Run("click Panel_Customisation.CycleDirectionSkin 1", "wait 0.5", "click Panel_Customisation.OnClickedBuyPlayer");
 		Assert.Equal("ROBO DIGBY", Panel_Customisation.inst.playerNameText.targetLabel.text);
@@ -160,8 +163,11 @@ public class JobTests {
 		Assert.Contains("playerNameText: RANDOM", Game.Run("show"));
 		Game.Run("click Panel_Customisation.OnClickedSelectPlayer");
 		Assert.True(Game.Save.shuffleSkin);
+		Game.Run("click Panel_Customisation.CycleDirectionSkin -1", "wait 0.5");
+		Assert.Equal("NINJA DIGBY", Panel_Customisation.inst.playerNameText.targetLabel.text);
+		Assert.Equal(-2 * Panel_Customisation.inst.playerSpacing, Panel_Customisation.inst.playerPreviewRoot.localPosition.x);
 
-		Game.Run("swipe 650 200 50 200", "wait 0.5", "click Panel_Customisation.OpenStore 1");
+		Game.Run("click Panel_Customisation.OpenStore 1");
 		Assert.True(Game.Logged("OpenURL: https://play.google.com/store/apps/details?id=com.example.digbyforever"));
 		Game.Run("click Panel_Customisation.Close", "wait 0.6");
 		Assert.Equal("Panel_PreGame", UIContainer.focused.name);

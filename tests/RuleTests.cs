@@ -122,6 +122,10 @@ public class RuleTests {
 	public void ShufflingPicksAnOwnedCharacterAtBoot() {
 		Game.BootWith(save => { save.shuffleSkin = true; save.BuyPlayerSkin(PlayerSkin.Ninja); });
 		Assert.Equal(PlayerSkin.Ninja, Character.PrimaryPlayer.skinType);
+
+		// A save whose owned characters this build no longer has: the first character, not a hang.
+		Game.BootWith(save => { save.shuffleSkin = true; save.ownedPSkins = new System.Collections.Generic.List<int> { 98, 99 }; });
+		Assert.Equal(TM.inst.players[0].skinType, Character.PrimaryPlayer.skinType);
 	}
 
 	[Fact]
