@@ -422,17 +422,6 @@ public class Panel_Customisation : UIContainer
         }
 
         //==========================================================
-        // DISPLACEMENT
-        //==========================================================
-
-        float pd;
-        if (Screen.dpi == 0f) {
-            pd = Screen.width * 0.05f;
-        } else {
-            pd = Screen.dpi * 0.75f;
-        }
-
-        //==========================================================
         // TOUCH
         //==========================================================
 
@@ -792,10 +781,8 @@ public class Panel_Customisation : UIContainer
 
     public void SetSelectedSkin(PlayerSkin s)
     {
-        var index = 0;
         for (int i = 0; i < spawnedPlayerPreviews.Count; i++) {
             if (spawnedPlayerPreviews[i].skinType == s) {
-                index = i;
                 selectedPlayerPreview = spawnedPlayerPreviews[i];
                 break;
             }
@@ -814,11 +801,8 @@ public class Panel_Customisation : UIContainer
 
     public void SetSelectedTrail(TrailType s)
     {
-        var index = 0;
-
         for (int i = 0; i < spawnedTrailPreviews.Count; i++) {
             if (spawnedTrailPreviews[i].trailType == s) {
-                index = i;
                 selectedTrailPreview = spawnedTrailPreviews[i];
                 break;
             }
@@ -864,10 +848,6 @@ public class Panel_Customisation : UIContainer
         } else if(selectedPlayerPreview.skinType == PlayerSkin.Random) {
             GM.inst.currentSaveData.shuffleSkin = true;
         }
-
-        var oldSO = Character.PrimaryPlayer.skinType;
-        var oldSP = Character.PrimaryPlayer._transform.position;
-        var oldSR = Character.PrimaryPlayer._transform.rotation;
 
         Destroy(Character.PrimaryPlayer.gameObject);
 
@@ -932,10 +912,6 @@ public class Panel_Customisation : UIContainer
                 GM.inst.currentSaveData.CurrentPlayerSkin = selectedPlayer.skinType;
                 GM.inst.currentSaveData.shuffleSkin = false;
                 GM.inst.currentSaveData.BuyPlayerSkin(selectedPlayer.skinType);
-
-                var oldSO = Character.PrimaryPlayer.skinType;
-                var oldSP = Character.PrimaryPlayer._transform.position;
-                var oldSR = Character.PrimaryPlayer._transform.rotation;
 
                 Destroy(Character.PrimaryPlayer.gameObject);
 

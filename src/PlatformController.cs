@@ -477,7 +477,6 @@ public class PlatformController : MonoBehaviour
 		if( GM.inst.currentSaveData.shuffleSkin )
 		{
 		    PlayerSkin skinType = _character.skinType;
-		    Vector3 playerPos = _character._transform.position;
 		    Destroy(_character.gameObject);
 
 		    _character = Instantiate(TM.inst.GetRandomPlayer(skinType), basePlatform);
