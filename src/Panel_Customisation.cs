@@ -687,7 +687,7 @@ public class Panel_Customisation : UIContainer
             storeButtonGameIcon[1].sprite = TM.inst.GetStoreIconByTheme(selectedTheme.themType);
             SetStoreButton(1, TM.inst.GetStoreURLByTheme(selectedTheme.themType));
 
-            newTheme.SetActive(selectedTheme.shipVersion == 1.3f && true);
+            newTheme.SetActive(selectedTheme.shipVersion == 1.3f);
         }
         else if(selectedThemePreview.themeType == ThemeTypes.Random)
         {
@@ -718,7 +718,7 @@ public class Panel_Customisation : UIContainer
             storeButtonGameIcon[0].sprite = TM.inst.GetStoreIconByCharacter(selectedPlayer.skinType);
             SetStoreButton(0, TM.inst.GetStoreURLByCharacter(selectedPlayer.skinType));
 
-            newCharacter.SetActive(selectedPlayer.shipVertsion == 1.3f && true);
+            newCharacter.SetActive(selectedPlayer.shipVertsion == 1.3f);
         } else if(selectedPlayerPreview != null && selectedPlayerPreview.skinType == PlayerSkin.Random) {
             playerNameText.PopulateText("RANDOM");
 

@@ -159,7 +159,7 @@ public class TM : MonoBehaviour {
         previous = current;
 
       int index = UnityEngine.Random.Range(0, GM.inst.currentSaveData.ownedThemes.Count);
-      while (GM.inst.currentSaveData.ownedThemes.Count > 1 && (int)lastThemeChosen == (int)GM.inst.currentSaveData.ownedThemes[index]) {
+      while (GM.inst.currentSaveData.ownedThemes.Count > 1 && (int)lastThemeChosen == GM.inst.currentSaveData.ownedThemes[index]) {
         index--;
 
         if (index < 0)
@@ -234,7 +234,7 @@ public class TM : MonoBehaviour {
   TrailType lastTrailChosen;
   public PlayerTrail GetTrail_Random() {
     int index = UnityEngine.Random.Range(0, GM.inst.currentSaveData.ownedPTrails.Count);
-    while (GM.inst.currentSaveData.ownedPTrails.Count > 1 && (int)lastTrailChosen == (int)GM.inst.currentSaveData.ownedPTrails[index]) {
+    while (GM.inst.currentSaveData.ownedPTrails.Count > 1 && (int)lastTrailChosen == GM.inst.currentSaveData.ownedPTrails[index]) {
       index--;
 
       if (index < 0)
