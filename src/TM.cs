@@ -146,12 +146,12 @@ public class TM : MonoBehaviour {
   public void SetRandomTheme() {
    
     // this makes sure new player has correct theme
-    bool b = false;
+    bool themeChanged = false;
     if (!GM.inst.currentSaveData.shuffleTheme) {
       
       if(current.themType != GM.inst.currentSaveData.CurrentTheme) { 
         currentIndex = themeItems.IndexOf(themeItems.Find((TileTheme p) => p.themType == GM.inst.currentSaveData.CurrentTheme));
-        b = true;
+        themeChanged = true;
       }
     }
     else { 
@@ -168,10 +168,10 @@ public class TM : MonoBehaviour {
 
       lastThemeChosen = (ThemeTypes)GM.inst.currentSaveData.ownedThemes[index];
       currentIndex = themeItems.FindIndex((TileTheme p) => p.themType == lastThemeChosen);
-      b = true;
+      themeChanged = true;
     }
 
-    if (b) {
+    if (themeChanged) {
       // Update main background + platform material 
       background.material = current.tilesBackgroundMaterial[0];
 
